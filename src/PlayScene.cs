@@ -57,12 +57,10 @@ namespace  MiniGames.AnimalChecker
             // points from -15 to 9; one player and 19 robots use 20 of them.
             _roleSpawnPositions = InitPoints(limtSpawnerDis, 6);
             LockList = new List<Transform>();
+            LimitDistance = 20;
             LoadPlayers();
             LoadProps();
             _curTime = DateTime.Now;
-            // LimitDistance is set after loading, so during LoadProps it still holds its previous
-            // value.
-            LimitDistance = 20;
         }
 
         public static List<Prop> GetNearProps(Transform tr,float limitDis)
