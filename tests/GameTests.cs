@@ -110,7 +110,7 @@ namespace MiniGames.AnimalChecker.Tests
             Run(4.6f);
             Assert.That(alive[1].IsDead, Is.True);
             Run(1);
-            Assert.That((alive[1].IsDead, alive[1].Info.Level), Is.EqualTo((false, 1)));
+            Assert.That((alive[1].IsDead, alive[1].Info.Level, alive[1].IsInvincible), Is.EqualTo((false, 1, true)));
         }
 
         [Test]
