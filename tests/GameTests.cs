@@ -83,9 +83,9 @@ namespace MiniGames.AnimalChecker.Tests
             Run(1);
             Assert.That(player.transform.position.x, Is.EqualTo(x + player.MoveSpeed).Within(0.01f));
             Input.SetAxis("Horizontal", 0);
-            Mgr.PlayScene.CardSpawner.gameObject.SetActive(true);
             Prop food = Mgr.PlayScene.FoodSpawner.Props.First(prop => !prop.IsDead);
             Prop card = Mgr.PlayScene.CardSpawner.Props.First(prop => prop.Number != player.Number);
+            card.transform.SetParent(food.transform.parent); // out of the hidden cards
             food.transform.position = card.transform.position = player.transform.position;
             float exp = player.Info.CurExp;
             Run(0.1f);
