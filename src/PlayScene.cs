@@ -24,7 +24,7 @@ namespace  MiniGames.AnimalChecker
         private float _reduceSize = 0;
         public FoodSpawner FoodSpawner;
         public CardSpawner CardSpawner;
-        private readonly float limtSpawnerDis = 21;
+        private readonly float limitSpawnerDis = 21;
         private List<string> robotNameList = new List<string>();
         /// <summary>
         /// Shared by all robots to avoid two robots chasing the same target; recreated on every
@@ -55,7 +55,7 @@ namespace  MiniGames.AnimalChecker
             _roleSpawnPositions = new List<Vector3>();
             // With distance 21 and spacing 6 this gives 7 steps, indices 1..5, a 5x5 grid of 25
             // points from -15 to 9; one player and 19 robots use 20 of them.
-            _roleSpawnPositions = InitPoints(limtSpawnerDis, 6);
+            _roleSpawnPositions = InitPoints(limitSpawnerDis, 6);
             LockList = new List<Transform>();
             LimitDistance = 20;
             LoadPlayers();
@@ -65,7 +65,7 @@ namespace  MiniGames.AnimalChecker
 
         public static List<Prop> GetNearProps(Transform tr,float limitDis)
         {
-            List<Prop> _propList = new List<Prop>();
+            List<Prop> propList = new List<Prop>();
             foreach (Prop prop in _props)
             {
                 if (prop.gameObject.activeInHierarchy)
@@ -79,28 +79,28 @@ namespace  MiniGames.AnimalChecker
                         {
                             if (Math.Abs(prop.transform.position.z) < PlayScene.LimitDistance)
                             {
-                                _propList.Add(prop);
+                                propList.Add(prop);
                             }
                         }
                     }
                 }
             }
-            return _propList;
+            return propList;
         }
         
         private void LoadPlayers()
         {
-            int animaId = CommonData.CurAnimalId;
+            int animalId = CommonData.CurAnimalId;
             // The player always uses the chosen animal, while each robot below gets a random one
             // of the seven.
-            var player = PlayerPool.LoadPlayer(TrPlayer, SceneMgr.AnimalPrefabs[animaId], false) as Player;
+            var player = PlayerPool.LoadPlayer(TrPlayer, SceneMgr.AnimalPrefabs[animalId], false) as Player;
             if (player != null)
             {
                 player.transform.position = GetRoleRandomPosition();
                 player.AddRoleInfo(SceneMgr.Instance.RoleName);
                 player.gameObject.name = "Player";
                 FollowCamera.SetParent(player.transform);
-                player.Number = animaId;
+                player.Number = animalId;
             }
             
             for (int i = 0; i < RobotCount; i++)
@@ -147,17 +147,17 @@ namespace  MiniGames.AnimalChecker
         /// 初始化范围
         /// </summary>
         /// <returns></returns>
-        protected List<Vector3> InitPoints(float dis, float jiangeDis)
+        protected List<Vector3> InitPoints(float dis, float spacing)
         {
             List<Vector3> poss = new List<Vector3>();
             // The grid excludes the first and last steps so spawn points stay away from the field
             // edge.
-            var maxCount = (int)(dis * 2 / jiangeDis);
+            var maxCount = (int)(dis * 2 / spacing);
             for (int i = 1; i < maxCount-1; i++)
             {
                 for (int j = 1; j < maxCount-1; j++)
                 {
-                    Vector3 pos = new Vector3(i * jiangeDis - dis, 0, j * jiangeDis - dis);
+                    Vector3 pos = new Vector3(i * spacing - dis, 0, j * spacing - dis);
                     poss.Add(pos);
                 }
             }

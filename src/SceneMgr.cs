@@ -39,8 +39,8 @@ namespace MiniGames.AnimalChecker
             }
             for (int i = 0; i < 7; i++)
             {
-                GameObject anmialObj = SResources.Load<GameObject>("Prefabs/Animals/Role_" + i);
-                AnimalPrefabs.Add(i, anmialObj);
+                GameObject animalObj = SResources.Load<GameObject>("Prefabs/Animals/Role_" + i);
+                AnimalPrefabs.Add(i, animalObj);
             }
             for (int i = 0; i < 6; i++)
             {
