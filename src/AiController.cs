@@ -21,7 +21,7 @@ namespace MiniGames.AnimalChecker
                 return;
             bool isWandering = _robot.TrTarget == null;
             if (_robot.IsFinishFollowAction() || _robot.IsDestination() ||
-                (!isWandering && _robot.IsTargetIsDead()) || (isWandering && _robot.IsInBoundary()))
+                (!isWandering && _robot.IsTargetDead()) || (isWandering && _robot.IsInBoundary()))
             {
                 _robot.TrTarget = _robot.GetNearestRole() ?? _robot.GetNearestProp();
                 if (_robot.TrTarget == null)

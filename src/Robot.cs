@@ -17,10 +17,10 @@ namespace MiniGames.AnimalChecker
         /// Cap on the shared PlayScene.LockList; once it exceeds 30 entries the oldest lock is
         /// dropped, so old targets become pickable again.
         /// </summary>
-        private int lockCount = 30;
+        private int maxLockCount = 30;
         private DateTime _curTime;
         private AiController _aiController;
-        private Vector3 RandomPoint;
+        private Vector3 RandomDirection;
         private float FollowTime;
 
         protected override void Awake()
@@ -49,9 +49,8 @@ namespace MiniGames.AnimalChecker
             Vector3 forward;
             if (TrTarget == null)
             {
-                // With no target, RandomPoint is used as a direction rather than a destination, so
-                // the robot keeps heading that way until the follow time ends.
-                forward = RandomPoint;
+                // With no target the robot keeps its random heading until the follow time ends.
+                forward = RandomDirection;
             }  
             else
             {
@@ -71,7 +70,7 @@ namespace MiniGames.AnimalChecker
             float distance = Vector3.Distance(TrTarget.position, transform.position);
             return distance <= AttackDistance;
         }
-        public bool IsTargetIsDead()
+        public bool IsTargetDead()
         {
             if (TrTarget == null) return true;
             if (TrTarget.gameObject.tag == "Prop")
@@ -142,7 +141,7 @@ namespace MiniGames.AnimalChecker
             // Locking the chosen transform keeps other robots from picking the same target until
             // it falls off the list.
             PlayScene.LockList.Add(target.transform);
-            if (PlayScene.LockList.Count > lockCount)
+            if (PlayScene.LockList.Count > maxLockCount)
                 PlayScene.LockList.RemoveAt(0);
             return target.transform;
         }
@@ -165,7 +164,7 @@ namespace MiniGames.AnimalChecker
                 return null;
             AttackDistance = 0.05f;
             PlayScene.LockList.Add(target);
-            if (PlayScene.LockList.Count > lockCount)
+            if (PlayScene.LockList.Count > maxLockCount)
                 PlayScene.LockList.RemoveAt(0);
             return target;
         }
@@ -177,7 +176,7 @@ namespace MiniGames.AnimalChecker
             _curTime = DateTime.Now;
             // Integer Range excludes the upper bound, so each component lies in -3..2 and can be
             // all zero, leaving no direction.
-            this.RandomPoint = new Vector3(UnityEngine.Random.Range(-3, 3), 0, UnityEngine.Random.Range(-3, 3));
+            this.RandomDirection = new Vector3(UnityEngine.Random.Range(-3, 3), 0, UnityEngine.Random.Range(-3, 3));
             AttackDistance = 0.5f;
         }
 
