@@ -47,12 +47,10 @@ namespace  MiniGames.AnimalChecker
         {
             if (CommonData.IsGameOver || !SceneMgr.Instance.IsCanMove)
                 return;
-            var tmpValue = (DateTime.Now - _curTime).TotalSeconds;
         }
         
         public void GameStart()
         {
-            _roleSpawnPositions = new List<Vector3>();
             // With distance 21 and spacing 6 this gives 7 steps, indices 1..5, a 5x5 grid of 25
             // points from -15 to 9; one player and 19 robots use 20 of them.
             _roleSpawnPositions = InitPoints(limitSpawnerDis, 6);

@@ -54,7 +54,7 @@ namespace MiniGames.AnimalChecker
             }  
             else
             {
-                forward = TrTarget.transform.position - transform.position;
+                forward = TrTarget.position - transform.position;
             }  
             // The direction is normalised so speed depends only on MoveSpeed, not on how far away
             // the target is.

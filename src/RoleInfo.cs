@@ -64,7 +64,7 @@ namespace  MiniGames.AnimalChecker
                 }
                
             }
-            ExImg.fillAmount = 1f * CurExp / NeedExp;
+            ExImg.fillAmount = CurExp / NeedExp;
         }
 
         public void Reset()
