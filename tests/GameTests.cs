@@ -160,8 +160,6 @@ namespace MiniGames.AnimalChecker.Tests
             Assert.That(Mgr.PlayScene.transform.childCount, Is.EqualTo(2), "TrPlayers and the new Props");
         }
 
-        // The rules the jobs rest on.
-
         [Test]
         public void RolesEatOnTouchAlongTheFoodChain()
         {
