@@ -30,8 +30,7 @@ namespace MiniGames.AnimalChecker
 
         public void DefaultSetting()
         {
-            transform.SetParent(_parent, false);
-            transform.localPosition = _localPosition;
+            SetParent(_parent);
         }
     }
 }
