@@ -43,9 +43,11 @@ namespace MiniGames.AnimalChecker
                     Number = prop.Number;
                 prop.Dead();
             }
+            if (IsDead || IsInvincible)
+                return;
             foreach (BaseRole role in PlayerPool.PlayerBuffer)
             {
-                if (role == this || IsDead || role.IsDead || IsInvincible || role.IsInvincible || !CanEat(role))
+                if (role == this || role.IsDead || role.IsInvincible || !CanEat(role))
                     continue;
                 // Two roles touch where their bodies overlap by 0.5, as Robot's AttackDistance.
                 if (Vector3.Distance(transform.position, role.transform.position) <= (Size + role.Size) / 2 - 0.5f)
